@@ -1,7 +1,3 @@
-    /// <summary>
-    /// Interaction logic for App.xaml
-    /// </summary>
-
 using System;
 using System.Data;
 using System.Threading;
@@ -11,6 +7,9 @@ using System.Runtime.InteropServices;
 
 namespace eReader
 {
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
     public partial class App : Application
     {
 
