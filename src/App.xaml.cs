@@ -44,7 +44,6 @@ namespace eReader
 
 
             string title;
-            string restart;
             IntPtr hw;
             ResourceManager rm = new ResourceManager("eReader.Properties.Resources", System.Reflection.Assembly.GetExecutingAssembly());
             // GetString can throw when no resources match the current UI culture. The catch
@@ -87,8 +86,7 @@ namespace eReader
 
             if (hw.Equals(IntPtr.Zero))
             {
-                restart = rm.GetString("Restart");
-                MessageBox.Show(restart, title, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(rm.GetString("Restart"), title, MessageBoxButton.OK, MessageBoxImage.Error);
                 
                 Environment.Exit(0);
             }
